@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Target : MonoBehaviour
+{  
+    void Awake()
+    {
+        Global.TARGET = transform;
+    }
+}
