@@ -150,7 +150,7 @@ namespace UnityEngine
         // The start's part: drops the scene, then builds it again with its own code.
         public static void Open(Action build)
         {
-            foreach (var behaviour in GameObject.Behaviours().Where(b => b.awoken))
+            foreach (var behaviour in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.awoken))
                 behaviour.Call("OnDisable");
             GameObject.scene.Clear();
             buildScene = build;
@@ -164,22 +164,22 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             foreach (var body in Object.FindObjectsOfType<Rigidbody>().Where(b => !b.isKinematic))
                 body.Move(Time.deltaTime);
-            foreach (var behaviour in GameObject.Behaviours().Where(b => !b.awoken))
+            foreach (var behaviour in Object.FindObjectsOfType<MonoBehaviour>().Where(b => !b.awoken))
             {
                 behaviour.awoken = true;
                 behaviour.Call("Awake");
                 behaviour.Call("OnEnable");
             }
-            foreach (var behaviour in GameObject.Behaviours().Where(b => b.awoken && !b.started))
+            foreach (var behaviour in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.awoken && !b.started))
             {
                 behaviour.started = true;
                 behaviour.Call("Start");
             }
-            foreach (var behaviour in GameObject.Behaviours().Where(b => b.started))
+            foreach (var behaviour in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.started))
                 behaviour.Call("Update");
-            foreach (var behaviour in GameObject.Behaviours())
+            foreach (var behaviour in Object.FindObjectsOfType<MonoBehaviour>())
                 behaviour.RunCoroutines();
-            foreach (var behaviour in GameObject.Behaviours().Where(b => b.started))
+            foreach (var behaviour in Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.started))
                 behaviour.Call("LateUpdate");
             if (loading)
             {
@@ -224,9 +224,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-
-        internal static IEnumerable<MonoBehaviour> Behaviours() =>
-            scene.Where(g => g.activeSelf).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
 
         public static GameObject Find(string name) => scene.FirstOrDefault(g => g.activeSelf && g.name == name);
 
