@@ -71,7 +71,7 @@ public class MyCamera : MonoBehaviour
     public void Follow()
     {
         StopCoroutine("ShakeIt");
-        targetPos = mTrans.position; ;
+        targetPos = mTrans.position;
         follow = true;
         StartCoroutine(Smooth(1, 2, 0.5f));
         StartCoroutine(SmoothPos(targetPos.y + 10, targetPos.y, 0.5f));
@@ -81,7 +81,7 @@ public class MyCamera : MonoBehaviour
     public void SmoothFollow()
     {
         StopCoroutine("SmoothPos");
-        targetPos = Global.TARGET.transform.position; ;
+        targetPos = Global.TARGET.position;
         targetPos.y += 25;
         follow = true;
         StartCoroutine(Smooth(0.6f, 0.3f, 5));
