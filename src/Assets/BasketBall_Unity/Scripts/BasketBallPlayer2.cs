@@ -82,7 +82,6 @@ public class BasketBallPlayer2 : MonoBehaviour
     {
         float powerAngle = angle * Mathf.Abs(shootPower - 1);
 
-        Vector3 velocity;
         Vector3 targetDirection = target.position - currentTransform.position;
         float distanceToTarget = targetDirection.magnitude;
 
@@ -132,9 +131,7 @@ public class BasketBallPlayer2 : MonoBehaviour
         {
             velocityMagnitude += velocityMagnitude * 0.05f * (shootPower - 1f);
         }
-        velocity = velocityMagnitude * targetDirection.normalized;
-
-        return velocity;
+        return velocityMagnitude * targetDirection.normalized;
     }
 
     void ShootTheBall(float shootPower, float rightAngle)
