@@ -7,17 +7,17 @@ public class Global
     public static bool CAN_SWIPE;
     public static Transform TARGET;
     public static Animation PARTICLE;
-    public static bool flag = true;
+    public static bool clearModes = true;
 
     public static void OnStart()
     {
-        if (flag == true)
+        if (clearModes == true)
         {
             PlayerPrefs.SetString("LivesRemain", "NotSelected");
             PlayerPrefs.SetString("UnderMin", "NotSelected");
             PlayerPrefs.SetString("UmissUloose", "NotSelected");
             PlayerPrefs.SetString("Tutorial", "NotSelected");
-            flag = false;
+            clearModes = false;
         }
         
     }

@@ -230,7 +230,7 @@ public class UIManager : tk2dUIBaseDemoController
     void OnMenu()
     {
         Global.CAN_SWIPE = true;
-        Global.flag = true;
+        Global.clearModes = true;
         Time.timeScale = 1;
         Application.LoadLevel(1);
         BallScript.BallLeft = 5;
